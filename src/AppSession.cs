@@ -49,6 +49,15 @@ namespace Obsalin
         public int JmlUpdate { get => jmlUpdate; set => jmlUpdate = value; }
         public int JmlIgnored { get => jmlIgnored; set => jmlIgnored = value; }
         public System.DateTime LastUpdate { get => lastUpdate; set => lastUpdate = value; }
+        public System.Drawing.Point FrmLocation { get; set; }
+        public System.Drawing.Point FrmSize { get; set; }
+        public System.Data.DataTable Result { get; set; }
+        public string ResultPacked { get; set; }
+        public string ListId { get; set; }
+        public string JobId { get; set; }
+        public List<Obsalin.Shared.AxRestApi.Entity> List { get; set; } = new List<Obsalin.Shared.AxRestApi.Entity>();
+        public string ListActCode { get; set; }
+        public string ListName { get; set; }
 
         public AppSession(string code, string name, AppSettings cfg)
         {

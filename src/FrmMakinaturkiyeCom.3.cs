@@ -1,9 +1,11 @@
+using AngleSharp;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using Obsalin.Makinaturkiye.Coms.Entities;
 using Sunny.UI;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using WebView2.DevTools.Dom;
@@ -11,8 +13,6 @@ using Z.ExtensionMethods;
 
 namespace Obsalin
 {
-    [ClassInterface(ClassInterfaceType.AutoDual)]
-    [ComVisible(true)]
     public partial class FrmMakinaturkiyeCom : FrmWithCallBack
     {
         public void ShowWaiting(int inSecond)
@@ -122,7 +122,7 @@ namespace Obsalin
                 {
                     AddLog("SAYA PUSING : " + Target.Title, "Fatal");
 
-                    WebView2 CurrentWeb = CurrentBrowser(swiftAPI);
+                    var CurrentWeb = CurrentBrowser(swiftAPI);
                     CurrentWeb.EnsureCoreWebView2Async();
                 }
                 else if (CheckIfBlocked())
@@ -144,6 +144,58 @@ namespace Obsalin
                 // The 5-second pause applies after every target, including the ones that were
                 // skipped.
                 Delay(5000);
+            }
+        }
+        private AxBrowser swiftAPI => Browser;
+        private Microsoft.Web.WebView2.WinForms.WebView2 CurrentBrowser(AxBrowser api) => api.WebView;
+        private string ResultItemStyleString => ".product-item.obsalin-result { outline: 2px solid #00beac; }";
+        private string GetBrowserStatusFunctionMakinaTurkiye() => "function () { return { url: location.href, title: document.title, ready: document.readyState }; }";
+        private Task<bool> GetIsReturnDetailsMakinaTurkiye() => Task.FromResult(true);
+        private bool CheckIfBlocked()
+        {
+            var status = Browser.WebView.CoreWebView2.Document?.StatusCode;
+            return status == System.Net.HttpStatusCode.Forbidden || (int?)status == 429;
+        }
+        /// <summary>Reads the items of the listing page that the browser shows.</summary>
+        public async Task<Report[]> GetReports()
+        {
+            var page = new Uri(Browser.WebView.CoreWebView2.Source);
+            var document = Parser.ParseDocument((string)await Driver.Runtime.Evaluate("document.documentElement.outerHTML"));
+            return document.QuerySelectorAll(".product-item").Select(item => new Report
+            {
+                Title = item.QuerySelector(".product-title")?.TextContent.Trim() ?? "",
+                Company = item.QuerySelector(".company")?.TextContent.Trim() ?? "",
+                Phone = item.QuerySelector(".phone")?.TextContent.Trim() ?? "",
+                PostDate = item.QuerySelector(".date")?.TextContent.Trim() ?? "",
+                URL = new Uri(page, item.QuerySelector("a.product-link")?.GetAttribute("href") ?? "").AbsoluteUri,
+                ImageUrl1 = item.QuerySelector("img") is AngleSharp.Dom.IElement img ? new Uri(page, img.GetAttribute("src")).AbsoluteUri : "",
+            }).ToArray();
+        }
+        /// <summary>Reads one detail page; a page that can't be read gives an empty report.</summary>
+        public async Task<Report> GetDetail(string url)
+        {
+            try
+            {
+                var document = await BrowsingContext.New(Configuration.Default.WithDefaultLoader()).OpenAsync(url);
+                if (document.StatusCode != System.Net.HttpStatusCode.OK) return new Report();
+                var images = document.QuerySelectorAll(".detail-images img").Select(i => new Uri(new Uri(url), i.GetAttribute("src")).AbsoluteUri).ToList();
+                return new Report
+                {
+                    Title = document.QuerySelector(".detail-title")?.TextContent.Trim() ?? "",
+                    Company = document.QuerySelector(".detail-company")?.TextContent.Trim() ?? "",
+                    Phone = document.QuerySelector(".detail-phone")?.TextContent.Trim() ?? "",
+                    Address = document.QuerySelector(".detail-address")?.TextContent.Trim() ?? "",
+                    Description = document.QuerySelector(".detail-description")?.TextContent.Trim() ?? "",
+                    PostDate = document.QuerySelector(".detail-date")?.TextContent.Trim() ?? "",
+                    LastLogin = document.QuerySelector(".detail-last-login")?.TextContent.Trim() ?? "",
+                    ImageUrl1 = images.ElementAtOrDefault(0) ?? "",
+                    ImageUrl2 = images.ElementAtOrDefault(1) ?? "",
+                    URL = url,
+                };
+            }
+            catch (Exception)
+            {
+                return new Report();
             }
         }
         protected override void Dispose(bool disposing)

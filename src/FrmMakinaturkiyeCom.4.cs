@@ -6,12 +6,9 @@ using System.Windows.Forms;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Obsalin.Shared;
-using DevTool;
 using System.Threading.Tasks;
 using Obsalin;
-using Serenity.Services;
 using WebView2.DevTools.Dom;
-using WebView2.DevTools.Dom.Input;
 using Sunny.UI;
 
 namespace Obsalin

@@ -1,15 +1,12 @@
 using AngleSharp.Dom;
 using AngleSharp.Html.Parser;
-using Mapster;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.Web.WebView2.Core;
-using Microsoft.Web.WebView2.DevToolsProtocolExtension;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using Obsalin.Shared;
-using Serenity.Services;
 using Sunny.UI;
 using System;
 using System.Collections.Generic;
@@ -356,7 +353,7 @@ namespace Obsalin
                 {
                     IsDefaultImageDetection = true,
                     SessionFolder = $"{App.PathSessions}{Account.Code}{@$"\"}{$"ﾉ"}{Account.Id}Ɗ",
-                    OpeningUrl = $"{UrlUtama}{@$"他の小さな助けになる情報やサービスにつながります。また、会員の皆様と気"}{GetCategoryId(Session.Category)}",
+                    OpeningUrl = $"{UrlUtama}{App.Base32Decode("ZXBvcg")}{GetCategoryId(Session.Category)}",
                     AutoInitBrowser = false,
                     AutoInitDriver = false,
                     AutoOpenDevTools = false,
@@ -388,6 +385,7 @@ namespace Obsalin
             try
             {
                 SetupBrowser();
+                await Browser.InitBrowser();
             }
             catch { Stop(); }
         }
@@ -458,7 +456,7 @@ namespace Obsalin
                 {
                     lock (e.Result.ListValueD) this.Invoke(new Action(() =>
                     {
-                        this.Text = $"{Account.Id} | {Session.Category} | {Session.ListName} - {Session.CurrentPage}";
+                        this.Text = $"{Account.Id} | {Session.Category} | {Session.ListName} - {Session.Page}";
                         this.Progres.Value = Convert.ToInt32(e.Result.ListValueD["Percentage"]);
                         this.Waiting.Text = $"{e.Message}";
                         AddLog($"{e.Message}", $"پروسه استخراج اطلاعات", false);
@@ -506,6 +504,56 @@ namespace Obsalin
         {
             this.Invoke(new Action(ShowStartState));
         }
+        public void SetAccount(Account account, dynamic frmMenu)
+        {
+            Account = account;
+            FrmMenu = frmMenu;
+            Utils.User = account;
+            var file = Path.Combine(App.PathSessions, Account.Code, App.PathFileSession);
+            Session = File.Exists(file) ? AppFunc.ToObject<AppSession>(File.ReadAllText(file)) : new AppSession(ToolCode, ToolName, new AppSettings());
+            IsLastSessionNotCompleted = Session.IsProcessing;
+            Category.SelectedIndexChanged -= Category_SelectedIndexChanged;
+            Category.Text = Session.Category;
+            Category.SelectedIndexChanged += Category_SelectedIndexChanged;
+            LimitResults.Text = Session.TargetLimit.ToString();
+            IsDebug.Checked = Session.IsDebug;
+            IsLoadImages.Checked = Session.IsLoadImage;
+            Log = new AxLog();
+            Result = new AxScrape();
+            ShowLogAndResult();
+            TranslateForm();
+        }
+        private void ShowLogAndResult()
+        {
+            TabLogs.Controls.Clear();
+            TabLogs.Controls.Add(Log);
+            TabResult.Controls.Clear();
+            TabResult.Controls.Add(Result);
+        }
+        private void ShowStartState()
+        {
+            Session.IsProcessing = false;
+            BtnProses.Text = BaseConfig<ScrapeTexts>.Current.Start;
+            BtnProses.Enabled = BtnActions.Enabled = BtnAddList.Enabled = BtnRefreshList.Enabled = true;
+            Progres.Visible = Waiting.Visible = BtnContinue.Visible = false;
+            TimerWaiting.Stop();
+            BtnExportToExcel.Visible = Result?.Datas.Count > 0;
+        }
+        private void ApplyProcessState()
+        {
+            BtnContinue.Visible = false;
+            StartScrape();
+        }
+        private void StopWaitingIndicator()
+        {
+            TimerWaiting.Stop();
+            Waiting.Visible = false;
+        }
+        private void LoadFilterUrls()
+        {
+            Browser.Cfg.FilterUrls = (Session.Config.FilterUrls ?? "").Split(new[] { '\r', '\n', ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+        public void AddLogSys(string Message, string Category, bool AddToDebug) => AddLog(Message, Category, AddToDebug);
 
         #endregion
 
@@ -531,7 +579,7 @@ namespace Obsalin
                                 var leadList = Result.LValueS.ListToDataTable().Result;
                                 var resultList = leadList.FilterR(columnsToFilter: ActConverter.CommonList, columnsToDistinct: ActConverter.CommonList);
                                 Session.Result = AppFunc.ToObject<DataTable>(PackHelper.UnPack(Session.ResultPacked)).AsEnumerable().Union(resultList.AsEnumerable(), DataRowComparer.Default).ToDataTable();
-                                Session.ResultCompress = PackHelper.Pack(AppFunc.ToJson(Session.Result, Newtonsoft.Json.Formatting.Indented));
+                                Session.ResultPacked = PackHelper.Pack(AppFunc.ToJson(Session.Result, Newtonsoft.Json.Formatting.Indented));
                                
                             }
 
@@ -544,7 +592,7 @@ namespace Obsalin
                 await Task.Run(() => { AppFunc.SaveJson(App.PathResults, Account.Code, $"{App.PathFileResultJson}", AppFunc.ToJson(Session.Result, Newtonsoft.Json.Formatting.Indented)); });
                 await Task.Run(() => { AppFunc.SaveJson(App.PathSessions, Account.Code, $"{App.PathFileSession}", AppFunc.ToJson(Session, Newtonsoft.Json.Formatting.Indented)); });
                 LastUpdateSession = DateTime.Now;
-                Session.Logs = this.Log == null ? AppFunc.ToJson(Array.Empty<AxLog>()) : AppFunc.ToJson(this.Log.LogList);
+                Session.Logs = this.Log == null ? new List<Log>() : this.Log.LogList;
 
             }
             catch (Exception ex)
@@ -651,7 +699,7 @@ namespace Obsalin
                     {
                         this.Invoke(new Action(() =>
                         {
-                            Session.ListName = $"{Session.ToolName}_{Session.Category}_{Utils.GetEnUsDatetime(DateTime.Now)}";
+                            Session.ListName = $"{Session.Name}_{Session.Category}_{Utils.GetEnUsDatetime(DateTime.Now)}";
                             LblSaveToList.Text = SaveToList.Nodes.Count switch
                             {
                                 > 1 => $"👥 لیست",

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Z.ExtensionMethods;
 using ST = Sunny.UI.BaseConfig<Obsalin.ScrapeTexts>;
 
 namespace Obsalin

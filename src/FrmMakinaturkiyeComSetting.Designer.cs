@@ -1,0 +1,9 @@
+namespace Obsalin
+{
+    public partial class FrmMakinaturkiyeComSetting
+    {
+        private void InitializeComponent()
+        {
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using Obsalin;
+using System;
+using System.Collections.Specialized;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The stand-in server on a free port, for all the tests.</summary>
+    public class ServerFixture : IDisposable
+    {
+        public readonly int Port;
+        private readonly Process server;
+
+        public ServerFixture()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe");
+            var onMono = Type.GetType("Mono.Runtime") != null;
+            server = Process.Start(new ProcessStartInfo(onMono ? "mono" : exe, (onMono ? $"\"{exe}\" " : "") + Port) { UseShellExecute = false, RedirectStandardOutput = true });
+            server.StandardOutput.ReadLine();
+        }
+
+        public string Url => $"http://127.0.0.1:{Port}";
+
+        public NameValueCollection Settings => new NameValueCollection
+        {
+            ["SiteUrl"] = Url + "/", ["RestUrl"] = Url, ["AccountId"] = "1", ["AccountCode"] = "test" + Guid.NewGuid().ToString("N"),
+        };
+
+        public void Dispose() => server.Kill();
+    }
+
+    [CollectionDefinition("server")]
+    public class ServerCollection : ICollectionFixture<ServerFixture> { }
+
+    public static class Ui
+    {
+        /// <summary>Opens the page as the program does, on a thread that runs its continuations as the window's loop does.</summary>
+        public static FrmMakinaturkiyeCom OpenPage(NameValueCollection settings)
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var page = Program.CreatePage(settings);
+            page.Show();
+            return page;
+        }
+
+        /// <summary>Pumps the window's messages until the condition holds; false when the time runs out.</summary>
+        public static bool WaitFor(Func<bool> condition, int seconds = 20)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < end)
+            {
+                if (condition()) return true;
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return condition();
+        }
+
+        public static T Get<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+    }
+}
