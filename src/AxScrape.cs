@@ -59,8 +59,10 @@ namespace Obsalin
         /// <summary>What a finished run reports: state, where to, leads, count, job, scrape, status, result.</summary>
         public Dictionary<string, dynamic> IsFinished { get; } = new Dictionary<string, dynamic>();
 
-        /// <summary>The page's own scrape, run by ScrapeDataMakinaTurkiye.</summary>
-        public Func<Task> Scrape;
+        /// <summary>The page's own scrape, run by ScrapeDataMakinaTurkiye; false when it was stopped.</summary>
+        public Func<Task<bool>> Scrape;
+        /// <summary>How many reports to keep at most; 0 for no limit.</summary>
+        public int Limit { get; set; }
 
         public event Action<ObsalinEventArgs> ReportProgress;
         public event Action<ObsalinEventArgs> ReportProgressError;
@@ -78,15 +80,16 @@ namespace Obsalin
         {
             var scrapeId = Guid.NewGuid().ToString("N");
             ReportProgress?.Invoke(new ObsalinEventArgs { Message = url, Result = new Lead { ValueString = accountId } });
+            var completed = false;
             try
             {
-                await Scrape();
+                completed = await Scrape();
             }
             catch (Exception ex)
             {
                 ReportProgressError?.Invoke(new ObsalinEventArgs { Message = url, StatusObject = ex });
             }
-            if (IsStoppedByUser())
+            if (!completed || IsStoppedByUser())
             {
                 ReportProgressCancel?.Invoke();
                 return;
@@ -119,7 +122,7 @@ namespace Obsalin
         {
             lock (reports)
             {
-                var added = list.Where(r => reports.All(k => k.URL != r.URL)).ToList();
+                var added = list.Where(r => reports.All(k => k.URL != r.URL)).Take(Limit > 0 ? Limit - reports.Count : int.MaxValue).ToList();
                 reports.AddRange(added);
                 JmlResultLastInsert += added.Count;
             }

@@ -67,43 +67,48 @@ namespace Obsalin
         public async Task<List<HtmlElement>> GetList()
         {
             bool HaveNextPage = true;
-            // A limit of zero or unparsable text means no limit; otherwise paging stops once
-            // JmlResultLastInsert reaches it.
-            if (LimitResults.Text.ParseInt(0) > 0 && Result.JmlResultLastInsert >= LimitResults.Text.ParseInt())
+            List<HtmlElement> Items = new List<HtmlElement>();
+            while (HaveNextPage && Session.IsProcessing)
             {
-                HaveNextPage = false;
-            }
-
-            if(HaveNextPage)
-            {
-                ScrollAndNextPage();
-                // Gives the next page 5 seconds to load before its reports are read.
-                Delay(5000);
-                Report[] TheReports = await GetReports();
-
-                // An empty page, or one whose first URL equals lastUrl, counts as not having
-                // advanced and ends paging.
-                if (TheReports.Length > 0 && TheReports[0].URL != Result.lastUrl)
-                {
-                    Result.lastUrl = TheReports[0].URL;
-                }
-                else
+                // A limit of zero or unparsable text means no limit; otherwise paging stops once
+                // JmlResultLastInsert reaches it.
+                if (LimitResults.Text.ParseInt(0) > 0 && Result.JmlResultLastInsert >= LimitResults.Text.ParseInt())
                 {
                     HaveNextPage = false;
                 }
 
-                // Reports are still saved when paging ends, on a background task.
-                if (TheReports.Length > 0)
+                if(HaveNextPage)
                 {
-                    Task.Run(() => Result.SaveList(TheReports));
+                    Report[] TheReports = await GetReports();
+                    Items.AddRange(await Driver.QuerySelectorAllAsync(".product-item"));
+
+                    // An empty page, or one whose first URL equals lastUrl, counts as not having
+                    // advanced and ends paging.
+                    if (TheReports.Length > 0 && TheReports[0].URL != Result.lastUrl)
+                    {
+                        Result.lastUrl = TheReports[0].URL;
+                    }
+                    else
+                    {
+                        HaveNextPage = false;
+                    }
+
+                    // Reports are still saved when paging ends, on a background task.
+                    if (TheReports.Length > 0)
+                    {
+                        Task.Run(() => Result.SaveList(TheReports));
+                    }
+
+                    ScrollAndNextPage();
+                    // Gives the next page 5 seconds to load before its reports are read.
+                    Delay(5000);
                 }
             }
 
-
-            // The returned list is always empty; reports reach Result through SaveList.
-            return new List<HtmlElement>();
+            // The listing items of every page read; their reports reach Result through SaveList.
+            return Items;
         }
-        public async void GetDetail()
+        public async Task GetDetail()
         {
             List<Report> Targets = new List<Report>();
             Targets = Result.GetNotDetailCollettedYet<Report>();
@@ -113,6 +118,7 @@ namespace Obsalin
             string cachedDir = ToolName + "/" + Category.Text;
             foreach (Report Target in Targets)
             {
+                if (!Session.IsProcessing) break;
                 Report data = await GetDetail(Target.URL);
 
                 ShowLoading("Getting Detail From: " + Target.Title);

@@ -37,8 +37,8 @@ namespace Obsalin
                     }
 
                     progress = 11; var search = await Driver.FindElementSafe(Module1.SERT("", 1200145351), true);
-                    if (search == null) { progress = 12; Session.IsStopScroll = true; AddLog(BaseConfig<ScrapeTexts>.Current.ReachedLimitList, Module1.SERT("頼頛頓頚", 574593141), true); await GetList(); GetDetail(); return; }
-                    progress = 13; if (Session.ScrollKe > 1000) { progress = 11; Session.IsStopScroll = true; AddLog(string.Format(Module1.SERT("", 704495674), BaseConfig<ScrapeTexts>.Current.ReachedLimitScroll, Session.ScrollKe), Module1.SERT("甙甾甶甿", 1216902480), true); await GetList(); GetDetail(); return; }
+                    if (search == null) { progress = 12; Session.IsStopScroll = true; AddLog(BaseConfig<ScrapeTexts>.Current.ReachedLimitList, Module1.SERT("頼頛頓頚", 574593141), true); await GetList(); await GetDetail(); return; }
+                    progress = 13; if (Session.ScrollKe > 1000) { progress = 11; Session.IsStopScroll = true; AddLog(string.Format(Module1.SERT("", 704495674), BaseConfig<ScrapeTexts>.Current.ReachedLimitScroll, Session.ScrollKe), Module1.SERT("甙甾甶甿", 1216902480), true); await GetList(); await GetDetail(); return; }
 
                     if (!Session.IsProcessing) return;
 
@@ -69,7 +69,7 @@ namespace Obsalin
                         if (Session.Targets.Count >= Session.TargetLimit)
                         {
                             Session.IsStopScroll = true; AddLog(string.Format(Module1.SERT("", 339467901), BaseConfig<ScrapeTexts>.Current.ReachedLimitTarget, Session.TargetLimit, BaseConfig<ScrapeTexts>.Current.Data), Module1.SERT("\uEF0B\uEF2C\uEF24\uEF2D", 588443458), true);
-                            GetDetail();
+                            await GetDetail();
                             return;
                         }
                         else
@@ -80,7 +80,7 @@ namespace Obsalin
                             {
                                 progress = 19;
                                 Session.IsStopScroll = true;
-                                GetDetail();
+                                await GetDetail();
                                 return;
                             }
                             else

@@ -287,12 +287,14 @@ namespace Obsalin
                     AxFunc.LoadStyleScript(Browser.WebView, ResultItemStyleString);
                     #endregion
                 });
+                StartClick();
 
             }
             catch { }
         }
         private async void OnDriverInitiated()
         {
+            Driver = Browser.ChromeDev.Context;
             try
             {
                 await Task.Run(async () =>
@@ -310,11 +312,12 @@ namespace Obsalin
                     AxFunc.LoadFunctionScript(Browser.WebView, FrmMenu.OpenOffer, "OpenOffer");
                     await Driver.Scripts.AddOnNewDocumentAsync(await App.ReadFile(App.PathFunctions, FrmMenu.NewWindowScript));
                     var outs = await Driver.Page.GetNavigationHistoryAsync();
-                    Url = AppFunc.MergeUrl(outs.Entries.FirstOrDefault().Url);
+                    Url = AppFunc.MergeUrl(outs.Entries[outs.CurrentIndex].Url);
                 });
 
             }
             catch { }
+            ShowStartState();
         }
         #region Events Response (Task Berat)
         private void OnResponseFiltered(object sender, ObsalinEventArgs e)
@@ -414,8 +417,11 @@ namespace Obsalin
                 }
                 Log = new AxLog();
                 Result = new AxScrape();
+                ShowLogAndResult();
+                Progres.Visible = Waiting.Visible = true;
                 SaveSession();
             }));
+            if (string.IsNullOrEmpty(Session.Category)) { Session.IsProcessing = false; return; }
 
             Result.ScrapeDetails = (await GetIsReturnDetailsMakinaTurkiye());
             Result.RemoveRecent = Sunny.UI.BaseConfig<ScrapeTexts>.Current.LastRecordRemove;
@@ -496,6 +502,8 @@ namespace Obsalin
                 return result;
             };
             Driver = Browser.ChromeDev.Context;
+            Result.Scrape = async () => { await ExecuteScrape(); return Session.IsProcessing; };
+            Result.Limit = LimitResults.Text.ParseInt(0);
             await Task.Run(() => { Log.Start(); Result.Start(); });
             await Result.ScrapeDataMakinaTurkiye(Url, Driver, Log.LogList, Account.Id);
             await Task.Delay(900);

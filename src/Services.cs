@@ -14,7 +14,7 @@ namespace Obsalin
         public static async Task DownloadFromCategory(string url, string cachedDir)
         {
             if (string.IsNullOrEmpty(url)) return;
-            var folder = Path.Combine(App.PathResults, "Images", cachedDir);
+            var folder = App.PathResults + "Images" + Path.DirectorySeparatorChar + cachedDir;
             Directory.CreateDirectory(folder);
             var bytes = await client.GetByteArrayAsync(url);
             File.WriteAllBytes(Path.Combine(folder, Path.GetFileName(new Uri(url).LocalPath)), bytes);

@@ -39,6 +39,13 @@ namespace WebView2.DevTools.Dom
             }
         }
 
+        /// <summary>Every element that the CSS selector finds in the page.</summary>
+        public Task<HtmlElement[]> QuerySelectorAllAsync(string selector)
+        {
+            lock (core.Gate)
+                return Task.FromResult(core.Document?.QuerySelectorAll(selector).Select(e => new HtmlElement(core, e)).ToArray() ?? new HtmlElement[0]);
+        }
+
         public Task DisposeAsync() => Task.CompletedTask;
     }
 

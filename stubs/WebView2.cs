@@ -22,7 +22,8 @@ namespace Microsoft.Web.WebView2.Core
     public class CoreWebView2
     {
         private readonly IBrowsingContext context;
-        private readonly List<string> scriptsOnDocumentCreated = new List<string>();
+        // No layout engine: scrolling does nothing.
+        private readonly List<string> scriptsOnDocumentCreated = new List<string> { "window.scrollTo = function () {};" };
         private readonly FilteringRequester requester = new FilteringRequester();
         private IDocument seen;
         public readonly object Gate = new object();
@@ -60,10 +61,9 @@ namespace Microsoft.Web.WebView2.Core
         /// <summary>Runs the script in the page and gives back its result as JSON, as WebView2 does.</summary>
         public async Task<string> ExecuteScriptAsync(string script)
         {
-            var result = Evaluate(script);
+            var result = Evaluate($"JSON.stringify(eval({JsonConvert.ToString(script)}))");
             await SettleAsync();
-            try { return JsonConvert.SerializeObject(result); }
-            catch (JsonException) { return "{}"; }
+            return result is string json && json != "undefined" ? json : "null";
         }
 
         /// <summary>Runs the script in the page and gives back its result as it is.</summary>

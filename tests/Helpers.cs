@@ -3,6 +3,7 @@ using System;
 using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -65,6 +66,22 @@ namespace Tests
                 Thread.Sleep(20);
             }
             return condition();
+        }
+
+        /// <summary>Answers every dialog that opens over the page, and keeps their titles.</summary>
+        public static System.Collections.Generic.List<string> AnswerDialogs(DialogResult answer)
+        {
+            var titles = new System.Collections.Generic.List<string>();
+            var timer = new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    titles.Add(form.Text);
+                    form.DialogResult = answer;
+                }
+            };
+            return titles;
         }
 
         public static T Get<T>(object owner, string name) =>
