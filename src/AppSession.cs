@@ -58,6 +58,7 @@ namespace Obsalin
         public List<Obsalin.Shared.AxRestApi.Entity> List { get; set; } = new List<Obsalin.Shared.AxRestApi.Entity>();
         public string ListActCode { get; set; }
         public string ListName { get; set; }
+        public string PageUrl { get; set; }
 
         public AppSession(string code, string name, AppSettings cfg)
         {

@@ -129,6 +129,22 @@ namespace Obsalin
             ProcessProgress($"{JmlResultLastInsert} {ST.Current.Data}");
         }
 
+        /// <summary>The kept reports whose details are still to be read; null while no report is kept.</summary>
+        public List<LeadTarget> Targets => JmlResultLastInsert == 0 ? null : GetNotDetailCollettedYet<Report>().Select(r => new LeadTarget { Url = r.URL, Title = r.Title }).ToList();
+
+        /// <summary>Takes up an earlier run: its leads stay, its targets are read again.</summary>
+        public void Restore(List<Lead> leads, List<LeadTarget> targets)
+        {
+            lock (Datas) Datas.AddRange(leads);
+            lock (reports)
+            {
+                reports.AddRange(leads.Select(l => new Report { URL = Convert.ToString(l.ListValueD["URL"]), IsDetailCollected = true }));
+                reports.AddRange(targets.Select(t => new Report { URL = t.Url, Title = t.Title }));
+                JmlResultLastInsert = reports.Count;
+            }
+            AdaPerubahan = true;
+        }
+
         public List<T> GetNotDetailCollettedYet<T>()
         {
             lock (reports) return reports.Where(r => !r.IsDetailCollected).OfType<T>().ToList();

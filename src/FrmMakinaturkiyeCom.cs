@@ -511,6 +511,7 @@ namespace Obsalin
         private void StopScrape()
         {
             this.Invoke(new Action(ShowStartState));
+            this.Invoke(new Action(() => SaveSession()));
         }
         public void SetAccount(Account account, dynamic frmMenu)
         {
@@ -530,6 +531,7 @@ namespace Obsalin
             Result = new AxScrape();
             ShowLogAndResult();
             TranslateForm();
+            timerSaveSetting.Elapsed += (s, e) => BeginInvoke(new Action(() => SaveSession(true)));
         }
         private void ShowLogAndResult()
         {
@@ -540,17 +542,24 @@ namespace Obsalin
         }
         private void ShowStartState()
         {
+            BtnContinue.Visible = BtnContinue.Visible && Session.IsProcessing;
             Session.IsProcessing = false;
             BtnProses.Text = BaseConfig<ScrapeTexts>.Current.Start;
             BtnProses.Enabled = BtnActions.Enabled = BtnAddList.Enabled = BtnRefreshList.Enabled = true;
-            Progres.Visible = Waiting.Visible = BtnContinue.Visible = false;
+            Progres.Visible = Waiting.Visible = false;
             TimerWaiting.Stop();
             BtnExportToExcel.Visible = Result?.Datas.Count > 0;
         }
-        private void ApplyProcessState()
+        /// <summary>Continues the restored session's scrape from its page, with its results and targets.</summary>
+        private async void ApplyProcessState()
         {
             BtnContinue.Visible = false;
+            Session.IsStopScroll = false;
+            var results = Session.Results;
+            var targets = Session.Targets;
+            if (!string.IsNullOrEmpty(Session.PageUrl)) await Browser.WebView.CoreWebView2.NavigateAsync(Session.PageUrl);
             StartScrape();
+            Result.Restore(results, targets);
         }
         private void StopWaitingIndicator()
         {
@@ -597,10 +606,16 @@ namespace Obsalin
                     }, $"Transform Data Have Done");
 
                 }
+                Session.Logs = this.Log == null ? new List<Log>() : this.Log.LogList;
+                if (Result?.Targets != null)
+                {
+                    Session.Results = Result.Datas;
+                    Session.Targets = Result.Targets;
+                    Session.PageUrl = Browser?.WebView.CoreWebView2?.Source;
+                }
                 await Task.Run(() => { AppFunc.SaveJson(App.PathResults, Account.Code, $"{App.PathFileResultJson}", AppFunc.ToJson(Session.Result, Newtonsoft.Json.Formatting.Indented)); });
                 await Task.Run(() => { AppFunc.SaveJson(App.PathSessions, Account.Code, $"{App.PathFileSession}", AppFunc.ToJson(Session, Newtonsoft.Json.Formatting.Indented)); });
                 LastUpdateSession = DateTime.Now;
-                Session.Logs = this.Log == null ? new List<Log>() : this.Log.LogList;
 
             }
             catch (Exception ex)
