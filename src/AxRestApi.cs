@@ -51,16 +51,19 @@ namespace Obsalin.Shared
             };
         }
 
-        public static Task Create<T>(Account account, string url, IEnumerable<T> data) => Send(HttpMethod.Post, url, data);
+        public static Task Create<T>(Account account, string url, IEnumerable<T> data) => Send(account, HttpMethod.Post, url, data);
 
-        public static Task Update<T>(Account account, string url, IEnumerable<T> data) => Send(new HttpMethod("PATCH"), url, data);
+        public static Task Update<T>(Account account, string url, IEnumerable<T> data) => Send(account, new HttpMethod("PATCH"), url, data);
 
-        private static async Task Send<T>(HttpMethod method, string url, IEnumerable<T> data)
+        /// <summary>Sends each record; the server takes the account that the header names as the owner of what it creates.</summary>
+        private static async Task Send<T>(Account account, HttpMethod method, string url, IEnumerable<T> data)
         {
             foreach (var item in data)
             {
                 var body = JsonConvert.SerializeObject(item, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
-                var response = await client.SendAsync(new HttpRequestMessage(method, url) { Content = new StringContent(body, Encoding.UTF8, "application/json") });
+                var request = new HttpRequestMessage(method, url) { Content = new StringContent(body, Encoding.UTF8, "application/json") };
+                request.Headers.Add("X-Account-Id", account.Id);
+                var response = await client.SendAsync(request);
                 response.EnsureSuccessStatusCode();
             }
         }

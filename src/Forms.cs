@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace Obsalin
@@ -29,8 +30,8 @@ namespace Obsalin
         private void OnClosing(object sender, FormClosingEventArgs e)
         {
             if (!IsOK || name.Text.Trim().Length == 0) return;
-            var list = new AxRestApi.Entity { Title = name.Text.Trim(), OwnerID = account.Id };
-            AxRestApi.Create(account, account.RestUrl + "/odata/ModulesMyList", new[] { list }).Wait();
+            var list = new { Title = name.Text.Trim(), ParentId = 1, IsOwnerRecord = true, ModuleKey = "MNY" };
+            Task.Run(() => AxRestApi.Create(account, account.RestUrl + "/odata/ModulesMyList", new[] { list })).Wait();
         }
     }
 

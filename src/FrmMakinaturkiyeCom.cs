@@ -532,6 +532,8 @@ namespace Obsalin
             ShowLogAndResult();
             TranslateForm();
             timerSaveSetting.Elapsed += (s, e) => BeginInvoke(new Action(() => SaveSession(true)));
+            timerSaveToDb.Elapsed += OnTimerSaveToDb;
+            timerSaveToDb.Start();
         }
         private void ShowLogAndResult()
         {

@@ -34,8 +34,7 @@ namespace Sunny.UI
 
         public UIEditForm()
         {
-            var btnOK = new Button { Text = "OK", Dock = DockStyle.Right };
-            btnOK.Click += (s, e) => { IsOK = true; DialogResult = DialogResult.OK; };
+            var btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
             var pnBtm = new Panel { Dock = DockStyle.Bottom, Height = 32 };
             pnBtm.Controls.Add(btnOK);
             pnBtm.Controls.Add(btnCancel);
@@ -46,7 +45,7 @@ namespace Sunny.UI
             StartPosition = FormStartPosition.CenterParent;
         }
 
-        public bool IsOK { get; private set; }
+        public bool IsOK => DialogResult == DialogResult.OK;
         public bool ShowCancelButton { get => btnCancel.Visible; set => btnCancel.Visible = value; }
         public void Render() => pnMain.SendToBack();
     }

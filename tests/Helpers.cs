@@ -68,21 +68,28 @@ namespace Tests
             return condition();
         }
 
+        private static System.Windows.Forms.Timer answering;
+
         /// <summary>Answers every dialog that opens over the page, and keeps their titles.</summary>
-        public static System.Collections.Generic.List<string> AnswerDialogs(DialogResult answer)
+        public static System.Collections.Generic.List<string> AnswerDialogs(DialogResult answer, Action<Form> fill = null)
         {
             var titles = new System.Collections.Generic.List<string>();
-            var timer = new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
+            answering?.Dispose();
+            var timer = answering = new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
             timer.Tick += (s, e) =>
             {
                 foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
                     titles.Add(form.Text);
+                    fill?.Invoke(form);
                     form.DialogResult = answer;
                 }
             };
             return titles;
         }
+
+        public static System.Collections.Generic.IEnumerable<T> All<T>(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => All<T>(c).Concat(c is T t ? new[] { t } : new T[0]));
 
         public static T Get<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);

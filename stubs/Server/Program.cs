@@ -3,7 +3,8 @@
 //    next-page link, and the items' detail pages); a missing file is a plain 404;
 //  - the suite's REST (OData) server: /odata/<Entity> kept in memory, seeded from seed.json; GET
 //    evaluates the filter ($filter or filter: eq, gt, and, parentheses) and $count=true, POST creates
-//    with a new ID, PUT or PATCH updates the record with the body's ID.
+//    with a new ID (a list's ListID is its ID) owned by the X-Account-Id header's account, PUT or PATCH
+//    updates the record with the body's ID.
 // Usage: Server.exe [port]   (default 8750)
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -86,6 +87,8 @@ namespace Server
                 if (request.HttpMethod == "POST")
                 {
                     body["ID"] = (nextId++).ToString();
+                    if (name == "ModulesMyList") body["ListID"] = body["ID"];
+                    if (body["OwnerID"] == null) body["OwnerID"] = request.Headers["X-Account-Id"];
                     records.Add(body);
                     Write(context.Response, 201, "application/json", body.ToString());
                 }
