@@ -532,6 +532,7 @@ namespace Obsalin
             ShowLogAndResult();
             TranslateForm();
             timerSaveSetting.Elapsed += (s, e) => BeginInvoke(new Action(() => SaveSession(true)));
+            MnActions.Items.Add(BaseConfig<ScrapeTexts>.Current.Options, null, btnActions_ClickAsync);
             timerSaveToDb.Elapsed += OnTimerSaveToDb;
             timerSaveToDb.Start();
         }

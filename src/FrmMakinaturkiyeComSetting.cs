@@ -49,10 +49,13 @@ namespace Obsalin
         private UILabel LblFilterPhoneInitial;
         private UIComboBox PhoneFormat;
 
+        private readonly AppSettings Original;
+
         public FrmMakinaturkiyeComSetting(AppSession session)
         {
             InitializeComponent();
             Session = session;
+            Original = Newtonsoft.Json.JsonConvert.DeserializeObject<AppSettings>(Newtonsoft.Json.JsonConvert.SerializeObject(session.Config));
             TabOptions.BackColor = this.BackColor;
             TabFilters.BackColor = this.BackColor;
 
@@ -111,6 +114,29 @@ namespace Obsalin
             IntervalDetailMin.Text = cfg.IntervalDetailMin.ToString();
             IntervalDetailMax.Text = cfg.IntervalDetailMax.ToString();
             FilterUrls.Text = cfg.FilterUrls;
+        }
+
+        /// <summary>OK keeps what the dialog shows in the session's settings; Cancel keeps the settings as they were.</summary>
+        private void FrmMakinaturkiyeComSetting_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (!IsOK)
+            {
+                Session.Config = Original;
+                return;
+            }
+            AppSettings cfg = Session.Config;
+            cfg.Username = Username.Text;
+            cfg.Password = string.IsNullOrEmpty(Password.Text) ? "" : Password.Text.EncryptRSA(Module1.SERT("Ί῎ῘΈΏᾛᾙ῎ᾘῦῃῼΰῡᾛ῾Ῑῃῷῡ", 583999407));
+            cfg.PhoneFormat = PhoneFormat.Text;
+            cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
+            cfg.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
+            cfg.IntervalListMin = IntervalListMin.Text.ParseInt();
+            cfg.IntervalListMax = IntervalListMax.Text.ParseInt();
+            cfg.IntervalNextPageMin = IntervalNextPageMin.Text.ParseInt();
+            cfg.IntervalNextPageMax = IntervalNextPageMax.Text.ParseInt();
+            cfg.IntervalDetailMin = IntervalDetailMin.Text.ParseInt();
+            cfg.IntervalDetailMax = IntervalDetailMax.Text.ParseInt();
+            cfg.FilterUrls = FilterUrls.Text;
         }
 
         public void TranslateForm()

@@ -30,7 +30,7 @@ namespace Z.ExtensionMethods
         }
 
         private static RSACryptoServiceProvider Rsa(string keyContainerName) =>
-            new RSACryptoServiceProvider(new CspParameters { KeyContainerName = keyContainerName, Flags = CspProviderFlags.UseMachineKeyStore });
+            new RSACryptoServiceProvider(new CspParameters { KeyContainerName = keyContainerName });
 
         /// <summary>Encrypts with the RSA key kept in the named key container.</summary>
         public static string EncryptRSA(this string value, string keyContainerName)
