@@ -175,7 +175,7 @@ namespace Obsalin
                 try
                 {
                     var waits = AppFunc.Ini(App.PathAccounts, Account.Code).Read("IsScraping", "WaitingTime").ToSafeInt32() * 4;
-                    await Driver.Runtime.Evaluate(result.CustomFunc, awaitPromise: true, executionContextId: FrmMenu.ExecutionContextId, timeout: Task.Delay(waits));
+                    AddLog($"{await Driver.Runtime.Evaluate(result.CustomFunc, awaitPromise: true, executionContextId: FrmMenu.ExecutionContextId, timeout: Task.Delay(waits))}", result.CustomFunc);
                 }
                 catch(Exception ex)
                 {

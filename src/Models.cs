@@ -66,12 +66,9 @@ namespace Obsalin
 
     public class ZooplaCoUkUserImages
     {
-        public string url { get; set; }
     }
 
     public class ZooplaCoUkShowroomAddress
     {
-        public string address { get; set; }
-        public string city { get; set; }
     }
 }

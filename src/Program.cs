@@ -50,10 +50,13 @@ namespace Obsalin
             Application.EnableVisualStyles();
             FrmStarter.Restart = hidden =>
             {
-                Process.Start(Process.GetCurrentProcess().MainModule.FileName, Environment.CommandLine.Contains(".exe") ? $"\"{Application.ExecutablePath}\"" : "");
+                var onMono = Type.GetType("Mono.Runtime") != null;
+                Process.Start(Process.GetCurrentProcess().MainModule.FileName, (onMono ? $"\"{Application.ExecutablePath}\" " : "") + (hidden ? "--hidden" : ""));
                 Application.Exit();
             };
-            Application.Run(CreatePage(ConfigurationManager.AppSettings));
+            var page = CreatePage(ConfigurationManager.AppSettings);
+            if (Array.IndexOf(args, "--hidden") >= 0) page.WindowState = FormWindowState.Minimized;
+            Application.Run(page);
         }
     }
 }

@@ -90,7 +90,7 @@ namespace WebView2.DevTools.Dom
         public Task<NavigationHistory> GetNavigationHistoryAsync()
         {
             var entries = core.History.Select(url => new NavigationEntry { Url = url }).ToList();
-            return Task.FromResult(new NavigationHistory { Entries = entries, CurrentIndex = entries.Count - 1 });
+            return Task.FromResult(new NavigationHistory { Entries = entries, CurrentIndex = core.HistoryIndex });
         }
     }
 

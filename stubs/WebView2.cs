@@ -30,7 +30,8 @@ namespace Microsoft.Web.WebView2.Core
 
         internal CoreWebView2()
         {
-            var config = new Configuration(new object[] { requester }.Concat(Configuration.Default.WithDefaultLoader().WithJs().Services));
+            var services = new object[] { requester, new Func<IBrowsingContext, AngleSharp.Browser.Dom.IHistory>(_ => new SessionHistory(this)) };
+            var config = new Configuration(services.Concat(Configuration.Default.WithDefaultLoader().WithJs().Services));
             context = BrowsingContext.New(config);
         }
 
@@ -42,6 +43,8 @@ namespace Microsoft.Web.WebView2.Core
         public IDocument Document => context.Active;
         public string Source => Document?.Url ?? "";
         public List<string> History { get; } = new List<string>();
+        public int HistoryIndex { get; private set; } = -1;
+        private bool goingThroughHistory;
 
         public async Task NavigateAsync(string url)
         {
@@ -83,13 +86,45 @@ namespace Microsoft.Web.WebView2.Core
             lock (Gate)
             {
                 seen = document;
-                History.Add(document.Url);
+                if (!goingThroughHistory)
+                {
+                    History.RemoveRange(HistoryIndex + 1, History.Count - HistoryIndex - 1);
+                    History.Add(document.Url);
+                    HistoryIndex = History.Count - 1;
+                }
+                goingThroughHistory = false;
                 foreach (var script in scriptsOnDocumentCreated)
                 {
                     try { document.ExecuteScript(script); } catch (Exception) { }
                 }
             }
             NavigationCompleted?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>The page's window.history over the addresses that this browser visited.</summary>
+        private class SessionHistory : AngleSharp.Browser.Dom.IHistory
+        {
+            private readonly CoreWebView2 core;
+            public SessionHistory(CoreWebView2 core) => this.core = core;
+
+            public int Length => core.History.Count;
+            public int Index => core.HistoryIndex;
+            public object State => null;
+            public AngleSharp.Dom.IDocument this[int index] => null;
+            public void Back() => Go(-1);
+            public void Forward() => Go(1);
+
+            public void Go(int delta = 0)
+            {
+                var index = core.HistoryIndex + delta;
+                if (index < 0 || index >= core.History.Count) return;
+                core.HistoryIndex = index;
+                core.goingThroughHistory = true;
+                core.Navigate(core.History[index]);
+            }
+
+            public void PushState(object data, string title, string url = null) { }
+            public void ReplaceState(object data, string title, string url = null) { }
         }
 
         private class FilteringRequester : BaseRequester
