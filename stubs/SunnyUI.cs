@@ -29,12 +29,13 @@ namespace Sunny.UI
     /// <summary>A dialog with OK and Cancel at its foot; IsOK tells which closed it.</summary>
     public class UIEditForm : Form
     {
-        public readonly Panel pnMain = new Panel { Dock = DockStyle.Fill };
+        public readonly Panel pnMain = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
         private readonly Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
 
         public UIEditForm()
         {
             var btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
+            btnOK.Click += (s, e) => { if (!Modal) Close(); };
             var pnBtm = new Panel { Dock = DockStyle.Bottom, Height = 32 };
             pnBtm.Controls.Add(btnOK);
             pnBtm.Controls.Add(btnCancel);

@@ -51,7 +51,11 @@ namespace Server
             {
                 var context = listener.GetContext();
                 try { Answer(context); }
-                catch (Exception ex) { Write(context.Response, 400, "text/plain", ex.Message); }
+                catch (Exception ex)
+                {
+                    // A client that went away can't be answered.
+                    try { Write(context.Response, 400, "text/plain", ex.Message); } catch (Exception) { }
+                }
             }
         }
 
