@@ -7,29 +7,65 @@ using ST = Sunny.UI.BaseConfig<Obsalin.ScrapeTexts>;
 
 namespace Obsalin
 {
-    /// <summary>The Logs tab: the run's log lines, newest last.</summary>
-    public class AxLog : UserControl
+    /// <summary>A tab's list of rows, shown again while started whenever AdaPerubahan says they changed.</summary>
+    public abstract class AxListView : UserControl
     {
-        private readonly ListView view = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
+        protected readonly ListView view = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
         private readonly System.Threading.Timer refresh;
 
-        public AxLog()
+        protected AxListView()
         {
             Dock = DockStyle.Fill;
-            view.Columns.Add("", 140);
-            view.Columns.Add("", 160);
-            view.Columns.Add("", 600);
             Controls.Add(view);
-            Translate();
             refresh = new System.Threading.Timer(_ => ShowChanges());
         }
 
-        public List<Log> Datas { get; set; } = new List<Log>();
-        public List<Log> LogList => Datas;
         public bool AdaPerubahan { get; set; }
 
         public void Start() => refresh.Change(0, 500);
         public void Stop() => refresh.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+
+        /// <summary>The rows to show; called on the timer's thread.</summary>
+        protected abstract ListViewItem[] Rows();
+
+        /// <summary>Whether the last row is scrolled into view.</summary>
+        protected virtual bool FollowLast => false;
+
+        private void ShowChanges()
+        {
+            if (!AdaPerubahan || !IsHandleCreated) return;
+            AdaPerubahan = false;
+            var items = Rows();
+            BeginInvoke(new Action(() =>
+            {
+                view.BeginUpdate();
+                view.Items.Clear();
+                view.Items.AddRange(items);
+                if (FollowLast && items.Length > 0) view.EnsureVisible(items.Length - 1);
+                view.EndUpdate();
+            }));
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) refresh.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>The Logs tab: the run's log lines, newest last.</summary>
+    public class AxLog : AxListView
+    {
+        public AxLog()
+        {
+            view.Columns.Add("", 140);
+            view.Columns.Add("", 160);
+            view.Columns.Add("", 600);
+            Translate();
+        }
+
+        public List<Log> Datas { get; set; } = new List<Log>();
+        public List<Log> LogList => Datas;
 
         public void AddData(string tool, string message, string category, bool addToDebug)
         {
@@ -53,26 +89,11 @@ namespace Obsalin
             view.Columns[2].Text = ST.Current.Message;
         }
 
-        private void ShowChanges()
-        {
-            if (!AdaPerubahan || !IsHandleCreated) return;
-            AdaPerubahan = false;
-            ListViewItem[] items;
-            lock (Datas) items = Datas.Select(l => new ListViewItem(new[] { l.Date.ToString("HH:mm:ss"), l.Category, l.Message })).ToArray();
-            BeginInvoke(new Action(() =>
-            {
-                view.BeginUpdate();
-                view.Items.Clear();
-                view.Items.AddRange(items);
-                if (items.Length > 0) view.EnsureVisible(items.Length - 1);
-                view.EndUpdate();
-            }));
-        }
+        protected override bool FollowLast => true;
 
-        protected override void Dispose(bool disposing)
+        protected override ListViewItem[] Rows()
         {
-            if (disposing) refresh.Dispose();
-            base.Dispose(disposing);
+            lock (Datas) return Datas.Select(l => new ListViewItem(new[] { l.Date.ToString("HH:mm:ss"), l.Category, l.Message })).ToArray();
         }
     }
 }

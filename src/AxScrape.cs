@@ -13,7 +13,7 @@ using ST = Sunny.UI.BaseConfig<Obsalin.ScrapeTexts>;
 namespace Obsalin
 {
     /// <summary>The Results tab: the reports that a run collects, and the leads made of their details.</summary>
-    public class AxScrape : UserControl
+    public class AxScrape : AxListView
     {
         /// <summary>The reports whose details were read.</summary>
         public class ReportDetails : List<Report>
@@ -31,18 +31,13 @@ namespace Obsalin
             }
         }
 
-        private readonly ListView view = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
-        private readonly System.Threading.Timer refresh;
         private readonly List<Report> reports = new List<Report>();
         private Task<int> stopCheck;
 
         public AxScrape()
         {
-            Dock = DockStyle.Fill;
             DataDetails = new ReportDetails { Owner = this };
             foreach (var column in Shared.ActConverter.CommonList) view.Columns.Add(column, 140);
-            Controls.Add(view);
-            refresh = new System.Threading.Timer(_ => ShowChanges());
             ExportFileName = Path.Combine(App.PathResults, $"Results_{DateTime.Now:yyyyMMdd_HHmmss}.csv");
         }
 
@@ -50,11 +45,14 @@ namespace Obsalin
         public string RemoveRecent { get; set; }
         public List<Lead> Datas { get; set; } = new List<Lead>();
         public List<Lead> LValueS => Datas;
-        public bool AdaPerubahan { get; set; }
         public ReportDetails DataDetails { get; }
         public string ResultAll { get; set; }
         public string lastUrl { get; set; }
-        public int JmlResultLastInsert { get; private set; }
+        /// <summary>How many reports are kept.</summary>
+        public int JmlResultLastInsert
+        {
+            get { lock (reports) return reports.Count; }
+        }
         public string ExportFileName { get; set; }
         /// <summary>What a finished run reports: state, where to, leads, count, job, scrape, status, result.</summary>
         public Dictionary<string, dynamic> IsFinished { get; } = new Dictionary<string, dynamic>();
@@ -71,8 +69,6 @@ namespace Obsalin
         public event Action ReportProgressCancel;
         public event Func<Task<int>> CheckIsStopedByUser;
 
-        public void Start() => refresh.Change(0, 500);
-        public void Stop() => refresh.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
         public void Translate() { }
 
         /// <summary>Runs the page's scrape from the address, then reports the collected leads.</summary>
@@ -124,7 +120,6 @@ namespace Obsalin
             {
                 var added = list.Where(r => reports.All(k => k.URL != r.URL)).Take(Limit > 0 ? Limit - reports.Count : int.MaxValue).ToList();
                 reports.AddRange(added);
-                JmlResultLastInsert += added.Count;
             }
             ProcessProgress($"{JmlResultLastInsert} {ST.Current.Data}");
         }
@@ -140,7 +135,6 @@ namespace Obsalin
             {
                 reports.AddRange(leads.Select(l => new Report { URL = Convert.ToString(l.ListValueD["URL"]), IsDetailCollected = true }));
                 reports.AddRange(targets.Select(t => new Report { URL = t.Url, Title = t.Title }));
-                JmlResultLastInsert = reports.Count;
             }
             AdaPerubahan = true;
         }
@@ -174,31 +168,18 @@ namespace Obsalin
         {
             var lines = new List<string> { string.Join(",", Shared.ActConverter.CommonList) };
             lock (Datas)
-                lines.AddRange(Datas.Select(l => string.Join(",", Shared.ActConverter.CommonList.Select(c =>
-                    "\"" + Convert.ToString(l.ListValueD.TryGetValue(c, out var v) ? v : "").Replace("\"", "\"\"") + "\""))));
+                lines.AddRange(Datas.Select(l => string.Join(",", Cells(l).Select(c => "\"" + c.Replace("\"", "\"\"") + "\""))));
             Directory.CreateDirectory(Path.GetDirectoryName(fileName));
             File.WriteAllLines(fileName, lines, new UTF8Encoding(true));
         }
 
-        private void ShowChanges()
-        {
-            if (!AdaPerubahan || !IsHandleCreated) return;
-            AdaPerubahan = false;
-            ListViewItem[] items;
-            lock (Datas) items = Datas.Select(l => new ListViewItem(Shared.ActConverter.CommonList.Select(c => Convert.ToString(l.ListValueD.TryGetValue(c, out var v) ? v : "")).ToArray())).ToArray();
-            BeginInvoke(new Action(() =>
-            {
-                view.BeginUpdate();
-                view.Items.Clear();
-                view.Items.AddRange(items);
-                view.EndUpdate();
-            }));
-        }
+        /// <summary>The lead's values in the order of the columns.</summary>
+        private static string[] Cells(Lead lead) =>
+            Shared.ActConverter.CommonList.Select(c => Convert.ToString(lead.ListValueD.TryGetValue(c, out var v) ? v : "")).ToArray();
 
-        protected override void Dispose(bool disposing)
+        protected override ListViewItem[] Rows()
         {
-            if (disposing) refresh.Dispose();
-            base.Dispose(disposing);
+            lock (Datas) return Datas.Select(l => new ListViewItem(Cells(l))).ToArray();
         }
     }
 }

@@ -55,6 +55,14 @@ namespace Tests
             return page;
         }
 
+        /// <summary>Opens the page and waits until it is ready to start.</summary>
+        public static FrmMakinaturkiyeCom OpenReadyPage(NameValueCollection settings)
+        {
+            var page = OpenPage(settings);
+            Assert.True(WaitFor(() => Get<Sunny.UI.UIButton>(page, "BtnProses").Enabled));
+            return page;
+        }
+
         /// <summary>Pumps the window's messages until the condition holds; false when the time runs out.</summary>
         public static bool WaitFor(Func<bool> condition, int seconds = 20)
         {

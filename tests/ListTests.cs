@@ -16,8 +16,8 @@ namespace Tests
 
         private FrmMakinaturkiyeCom OpenReadyPage()
         {
-            var page = Ui.OpenPage(server.Settings);
-            Assert.True(Ui.WaitFor(() => Ui.Get<UIButton>(page, "BtnProses").Enabled && Ui.Get<AppSession>(page, "Session").ListName != null));
+            var page = Ui.OpenReadyPage(server.Settings);
+            Assert.True(Ui.WaitFor(() => Ui.Get<AppSession>(page, "Session").ListName != null));
             return page;
         }
 

@@ -13,20 +13,13 @@ namespace Tests
         private readonly ServerFixture server;
         public PageTests(ServerFixture server) => this.server = server;
 
-        private FrmMakinaturkiyeCom OpenReadyPage(System.Collections.Specialized.NameValueCollection settings = null)
-        {
-            var page = Ui.OpenPage(settings ?? server.Settings);
-            Assert.True(Ui.WaitFor(() => Ui.Get<UIButton>(page, "BtnProses").Enabled));
-            return page;
-        }
-
         private static Microsoft.Web.WebView2.WinForms.WebView2 Browser(FrmMakinaturkiyeCom page) =>
             Ui.Get<SplitContainer>(page, "MainContainer").Panel1.Controls.OfType<Microsoft.Web.WebView2.WinForms.WebView2>().Single();
 
         [Fact]
         public void CategoryChoiceTakesTheBrowserToItsListing()
         {
-            using var page = OpenReadyPage();
+            using var page = Ui.OpenReadyPage(server.Settings);
             var browser = Browser(page);
             browser.Source = new System.Uri(server.Url + "/list2.html");
             Assert.True(Ui.WaitFor(() => browser.CoreWebView2.Document?.Title == "Machines - page 2"));
@@ -39,7 +32,7 @@ namespace Tests
         [Fact]
         public void JavaScriptOfOtherOptionsIsEvaluatedAndItsErrorLogged()
         {
-            using var page = OpenReadyPage();
+            using var page = Ui.OpenReadyPage(server.Settings);
             Ui.Get<UIButton>(page, "BtnOtherOptions").PerformClick();
             var options = Application.OpenForms.OfType<FrmNormalForm2>().Single();
             var script = "document.title";
@@ -58,7 +51,7 @@ namespace Tests
         public void ClearCacheEmptiesTheBrowserSessionFolderAndRestarts()
         {
             var settings = server.Settings;
-            using var page = OpenReadyPage(settings);
+            using var page = Ui.OpenReadyPage(settings);
             var folder = Directory.GetDirectories(App.PathSessions, "*Ɗ", SearchOption.AllDirectories).Single(d => d.Contains(settings["AccountCode"]));
             File.WriteAllText(Path.Combine(folder, "Cookies"), "kept");
             bool? hidden = null;

@@ -17,8 +17,7 @@ namespace Tests
         /// <summary>The page ready to start, with no waits between the steps but the page's own.</summary>
         private FrmMakinaturkiyeCom OpenReadyPage(bool chooseCategory = true)
         {
-            var page = Ui.OpenPage(server.Settings);
-            Assert.True(Ui.WaitFor(() => Ui.Get<UIButton>(page, "BtnProses").Enabled));
+            var page = Ui.OpenReadyPage(server.Settings);
             var config = Ui.Get<AppSession>(page, "Session").Config;
             config.IntervalListMin = config.IntervalListMax = config.IntervalNextPageMin = config.IntervalNextPageMax = 0;
             if (chooseCategory) Ui.Get<UIComboBox>(page, "Category").SelectedIndex = 1;

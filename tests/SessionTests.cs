@@ -29,8 +29,7 @@ namespace Tests
         private System.Collections.Specialized.NameValueCollection SaveUnfinishedSession()
         {
             var settings = server.Settings;
-            using var page = Ui.OpenPage(settings);
-            Assert.True(Ui.WaitFor(() => Ui.Get<UIButton>(page, "BtnProses").Enabled));
+            using var page = Ui.OpenReadyPage(settings);
             Ui.Get<UIComboBox>(page, "Category").SelectedIndex = 1;
             Ui.Get<UITextBox>(page, "LimitResults").Text = "7";
             var session = Ui.Get<AppSession>(page, "Session");

@@ -22,8 +22,7 @@ namespace Tests
         public void OkStoresTheEditedOptionsAndBlocksTheirUrls()
         {
             var settings = server.Settings;
-            using var page = Ui.OpenPage(settings);
-            Assert.True(Ui.WaitFor(() => Ui.Get<UIButton>(page, "BtnProses").Enabled));
+            using var page = Ui.OpenReadyPage(settings);
             var dialogs = Ui.AnswerDialogs(DialogResult.OK, dialog =>
             {
                 Field<UITextBox>(dialog, "Username").Text = "dealer";
@@ -49,8 +48,7 @@ namespace Tests
         [Fact]
         public void ResetShowsTheDefaultsAndCancelKeepsTheOptions()
         {
-            using var page = Ui.OpenPage(server.Settings);
-            Assert.True(Ui.WaitFor(() => Ui.Get<UIButton>(page, "BtnProses").Enabled));
+            using var page = Ui.OpenReadyPage(server.Settings);
             var config = Ui.Get<AppSession>(page, "Session").Config;
             config.IntervalListMax = 8;
             config.IsSaveOnlyHasPhone = true;
