@@ -7,7 +7,7 @@ using ST = Sunny.UI.BaseConfig<Obsalin.ScrapeTexts>;
 
 namespace Obsalin
 {
-    /// <summary>A tab's list of rows, shown again while started whenever AdaPerubahan says they changed.</summary>
+    /// <summary>A tab's list of rows, shown again until stopped whenever AdaPerubahan says they changed.</summary>
     public abstract class AxListView : UserControl
     {
         protected readonly ListView view = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
@@ -17,7 +17,7 @@ namespace Obsalin
         {
             Dock = DockStyle.Fill;
             Controls.Add(view);
-            refresh = new System.Threading.Timer(_ => ShowChanges());
+            refresh = new System.Threading.Timer(_ => ShowChanges(), null, 0, 500);
         }
 
         public bool AdaPerubahan { get; set; }

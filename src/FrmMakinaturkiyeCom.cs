@@ -239,6 +239,7 @@ namespace Obsalin
         }
         private void IsLoadImages_CheckedChanged(object sender, EventArgs e)
         {
+            Session.IsLoadImage = IsLoadImages.Checked;
             if (Browser != null)
                 Browser.Cfg.IsAllowImages = IsLoadImages.Checked;
         }
@@ -407,6 +408,7 @@ namespace Obsalin
         private async void StartScrape()
         {
             Session.IsProcessing = true;
+            Session.IsStopScroll = false;
             this.Invoke(new Action(async () =>
             {
                 if (string.IsNullOrEmpty(Session.Category))

@@ -40,7 +40,9 @@ namespace Tests
             var callFunction = Ui.All<UIButton>(options).Single(b => b.Location.Y == 73);
             callFunction.PerformClick();
             var logs = Ui.Get<AxLog>(page, "Log").Datas;
-            Assert.True(Ui.WaitFor(() => logs.Any(l => l.Category == "document.title" && l.Message == "Machines - page 1")), string.Join("\n", logs.Select(l => l.Category + ":" + l.Message)) + string.Join("|", dialogs));
+            Ui.Get<UITabControl>(page, "Tab1").SelectedIndex = (int)TABWORK.LOGS;
+            var rows = Ui.All<ListView>(Ui.Get<AxLog>(page, "Log")).Single().Items;
+            Assert.True(Ui.WaitFor(() => rows.Cast<ListViewItem>().Any(r => r.SubItems[1].Text == "document.title" && r.SubItems[2].Text == "Machines - page 1")), string.Join("\n", logs.Select(l => l.Category + ":" + l.Message)) + string.Join("|", dialogs));
             script = "noSuchFunction()";
             callFunction.PerformClick();
             Assert.True(Ui.WaitFor(() => logs.Any(l => l.Message == "noSuchFunction()" && l.Category.Contains("noSuchFunction"))));

@@ -26,6 +26,7 @@ namespace Tests
 
         private static void Run(FrmMakinaturkiyeCom page, string limit)
         {
+            Ui.Get<UITabControl>(page, "Tab1").SelectedIndex = (int)TABWORK.PROCESS;
             Ui.Get<UITextBox>(page, "LimitResults").Text = limit;
             Ui.Get<UIButton>(page, "BtnProses").PerformClick();
         }
@@ -65,20 +66,27 @@ namespace Tests
         }
 
         [Fact]
-        public void SecondPressStopsTheRun()
+        public void SecondPressStopsTheRunAndEachLaterStartCollectsLeads()
         {
             var dialogs = Ui.AnswerDialogs(DialogResult.OK);
             using var page = OpenReadyPage();
             Run(page, "");
             var session = Ui.Get<AppSession>(page, "Session");
             Ui.WaitFor(() => Ui.Get<AxScrape>(page, "Result").JmlResultLastInsert > 0);
-            Ui.Get<UITabControl>(page, "Tab1").SelectedIndex = 0;
-            Ui.Get<UIButton>(page, "BtnProses").PerformClick();
+            Run(page, "");
             Assert.True(Ui.WaitFor(() => !session.IsProcessing && Ui.Get<UIButton>(page, "BtnProses").Enabled));
             Assert.Contains(BaseConfig<ScrapeTexts>.Current.StopByUser, Logs(page));
             Ui.WaitFor(() => dialogs.Count > 0, 12);
             Assert.Empty(dialogs);
             Assert.True(Ui.Get<AxScrape>(page, "Result").Datas.Count < 8);
+            for (var run = 0; run < 2; run++)
+            {
+                var shown = dialogs.Count;
+                Run(page, "2");
+                Assert.True(Ui.WaitFor(() => dialogs.Count > shown && !session.IsProcessing, 120), string.Join("|", dialogs) + Logs(page));
+                Ui.Get<UITabControl>(page, "Tab1").SelectedIndex = (int)TABWORK.RESULTS;
+                Assert.True(Ui.WaitFor(() => Ui.All<ListView>(Ui.Get<AxScrape>(page, "Result")).Single().Items.Count > 0), Logs(page));
+            }
         }
 
         [Fact]

@@ -32,6 +32,7 @@ namespace Tests
             using var page = Ui.OpenReadyPage(settings);
             Ui.Get<UIComboBox>(page, "Category").SelectedIndex = 1;
             Ui.Get<UITextBox>(page, "LimitResults").Text = "7";
+            Ui.Get<UICheckBox>(page, "IsLoadImages").Checked = true;
             var session = Ui.Get<AppSession>(page, "Session");
             session.Config.IntervalListMax = session.Config.IntervalNextPageMax = 0;
             session.IsProcessing = true;
@@ -53,6 +54,7 @@ namespace Tests
             Assert.Equal(Ui.Get<UIComboBox>(page, "Category").Items[1], session.Category);
             Assert.Equal(7, session.TargetLimit);
             Assert.Equal("7", Ui.Get<UITextBox>(page, "LimitResults").Text);
+            Assert.True(Ui.Get<UICheckBox>(page, "IsLoadImages").Checked);
             Assert.Equal("Hydraulic Press 60T", session.Targets.Single().Title);
             Assert.Equal("CNC Lathe 400", session.Results.Single().ListValueD["Title"]);
         }
