@@ -272,7 +272,7 @@ namespace Obsalin
                     FrmMenu.StatusFunction = GetBrowserStatusFunctionMakinaTurkiye();
                     AxFunc.LoadFunctionScript(Browser.WebView, FrmMenu.StatusFunction, "StatusFunction");
                     AxFunc.LoadFunctionScript(Browser.WebView, FrmMenu.AddHighLightElementFunction, "AddHighLightElementFunction");
-                    AxFunc.LoadFunctionScript(Browser.WebView, FrmMenu.AddHighLightElementFunction, "RemoveHighLightElementFunction");
+                    AxFunc.LoadFunctionScript(Browser.WebView, FrmMenu.RemoveHighLightElementFunction, "RemoveHighLightElementFunction");
                     AxFunc.LoadFunctionScript(Browser.WebView, FrmMenu.IsValidLoadColumnList_1, "IsValidLoadColumnList_1");
                     AxFunc.LoadFunctionScript(Browser.WebView, FrmMenu.IsValidLoadColumnList_2, "IsValidLoadColumnList_2");
                     AxFunc.LoadFunctionScript(Browser.WebView, FrmMenu.IsValidLoadColumnList_3, "IsValidLoadColumnList_3");
@@ -303,7 +303,7 @@ namespace Obsalin
                     var response = await AxRestApi.Get(Account, Account.RestUrl + $"/odata/ModulesMyList?filter=ParentId gt 0 and IsOwnerRecord eq true");
                     if (response.ResponseObject.EntityName == "ModulesMyList")
                     {
-                        Session.ListId = response.ResponseObject.Entities.FirstOrDefault().ID;
+                        Session.ListId = response.ResponseObject.Entities.FirstOrDefault()?.ID;
                     }
                     await SetDataList();
                     AxFunc.LoadFunctionScript(Browser.WebView, FrmMenu.Login, "Login");
@@ -317,7 +317,10 @@ namespace Obsalin
                 });
 
             }
-            catch { }
+            catch (Exception ex)
+            {
+                AddLog($"{ex.Message} : {GetMethodInfo()}", $"Exception Error", false);
+            }
             ShowStartState();
         }
         #region Events Response (Task Berat)
@@ -606,7 +609,10 @@ namespace Obsalin
                             }
 
                         }
-                        catch { }
+                        catch (Exception ex)
+                        {
+                            AddLog($"{ex.Message} : {GetMethodInfo()}", $"Exception Error", false);
+                        }
 
                     }, $"Transform Data Have Done");
 
@@ -691,7 +697,10 @@ namespace Obsalin
                 }
 
             }
-            catch { }
+            catch (Exception ex)
+            {
+                AddLog($"{ex.Message} : {GetMethodInfo()}", $"Exception Error", false);
+            }
         }
 
         public async Task SetDataList(bool CallFromRefresh = false)
@@ -720,6 +729,18 @@ namespace Obsalin
                                     _ => $"کار های شما 🠆 {list}"
                                 };
                                 SaveToList.Nodes.Clear();
+                                try
+                                {
+                                    if (!this.IsDisposed)
+                                    {
+                                        foreach (var parent in response.Result.ResponseObject.Entities)
+                                        {
+                                            TreeNode tn = new() { Text = $"{parent.ID.ToSafeString().PadLeft(7, 'ސ')} {parent.Title.Truncate(35)}", Name = parent.ID, Tag = parent.ModuleKey };
+                                            SaveToList.Nodes.Add(tn);
+                                        }
+                                    }
+                                }
+                                catch { }
                             }));
                         }
                     }
@@ -735,18 +756,6 @@ namespace Obsalin
                                 _ => $"کار های شما"
                             };
                             SaveToList.Nodes.Clear();
-                            try
-                            {
-                                if (!this.IsDisposed)
-                                {
-                                    foreach (var parent in response.Result.ResponseObject.Entities)
-                                    {
-                                        TreeNode tn = new() { Text = $"{parent.ID.ToSafeString().PadLeft(7, 'ސ')} {parent.Title.Truncate(35)}", Name = parent.ID, Tag = parent.ModuleKey };
-                                        SaveToList.Nodes.Add(tn);
-                                    }
-                                }
-                            }
-                            catch { }
                         }));
                     }
                 }

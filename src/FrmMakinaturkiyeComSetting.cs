@@ -150,7 +150,7 @@ namespace Obsalin
             this.LblOptions.Text = ST.Current.Options;
             this.IsSaveOnlyHasPhone.Text = ST.Current.IsSaveOnlyHasPhone;
             this.LblInterval.Text = ST.Current.Interval;
-            this.LblIntervalList.Text = ST.Current.GetDetail;
+            this.LblIntervalList.Text = ST.Current.GetList;
             this.LblIntervalNextPage.Text = ST.Current.NextPage;
             this.LblIntervalDetail.Text = ST.Current.GetDetail;
             this.LblSecond1.Text = ST.Current.Seconds;

@@ -13,6 +13,7 @@ namespace Obsalin
         {
             public string StatusFunction { get; set; }
             public string AddHighLightElementFunction { get; set; }
+            public string RemoveHighLightElementFunction { get; set; }
             public string IsValidLoadColumnList_1 { get; set; }
             public string IsValidLoadColumnList_2 { get; set; }
             public string IsValidLoadColumnList_3 { get; set; }

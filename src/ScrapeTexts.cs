@@ -41,6 +41,7 @@ namespace Obsalin
         public string Password = "Password";
         public string IsSaveOnlyHasPhone = "Save only items with a phone";
         public string Interval = "Interval";
+        public string GetList = "Get list";
         public string GetDetail = "Get detail";
         public string NextPage = "Next page";
         public string Seconds = "seconds";

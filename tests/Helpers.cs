@@ -19,7 +19,10 @@ namespace Tests
         public readonly int Port;
         private readonly Process server;
 
-        public ServerFixture()
+        public ServerFixture() : this("") { }
+
+        /// <summary>The server with its REST entities seeded from the file, or from its own seed when none is named.</summary>
+        internal ServerFixture(string seedFile)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -27,7 +30,7 @@ namespace Tests
             probe.Stop();
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe");
             var onMono = Type.GetType("Mono.Runtime") != null;
-            server = Process.Start(new ProcessStartInfo(onMono ? "mono" : exe, (onMono ? $"\"{exe}\" " : "") + Port) { UseShellExecute = false, RedirectStandardOutput = true });
+            server = Process.Start(new ProcessStartInfo(onMono ? "mono" : exe, (onMono ? $"\"{exe}\" " : "") + Port + (seedFile == "" ? "" : $" \"{seedFile}\"")) { UseShellExecute = false, RedirectStandardOutput = true });
             server.StandardOutput.ReadLine();
         }
 

@@ -5,7 +5,7 @@
 //    evaluates the filter ($filter or filter: eq, gt, and, parentheses) and $count=true, POST creates
 //    with a new ID (a list's ListID is its ID) owned by the X-Account-Id header's account, PUT or PATCH
 //    updates the record with the body's ID.
-// Usage: Server.exe [port]   (default 8750)
+// Usage: Server.exe [port] [seed file]   (default 8750, seed.json)
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -24,7 +24,7 @@ namespace Server
         {
             var port = args.Length > 0 ? int.Parse(args[0]) : 8750;
             var root = AppDomain.CurrentDomain.BaseDirectory;
-            var server = new StandInServer(port, Path.Combine(root, "site"), File.ReadAllText(Path.Combine(root, "seed.json")));
+            var server = new StandInServer(port, Path.Combine(root, "site"), File.ReadAllText(args.Length > 1 ? args[1] : Path.Combine(root, "seed.json")));
             Console.WriteLine($"Stand-in server on http://127.0.0.1:{port}/");
             server.Run();
         }
