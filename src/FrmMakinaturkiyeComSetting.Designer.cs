@@ -258,7 +258,7 @@ namespace Obsalin {
 			pnMain.Controls.Add(Tab1);
 			Name = "FrmMakinaturkiyeComSetting";
 			FormClosing += new FormClosingEventHandler(this.FrmMakinaturkiyeComSetting_FormClosing);
-			Load += new System.EventHandler(this.FrmZooplaCoUkSetting_Load);
+			Load += new System.EventHandler(this.FrmMakinaturkiyeComSetting_Load);
 
 			Tab1.ResumeLayout(false);
 			TabOptions.ResumeLayout(false);

@@ -72,7 +72,7 @@ namespace Obsalin
         }
 
 
-        private void FrmZooplaCoUkSetting_Load(object sender, EventArgs e)
+        private void FrmMakinaturkiyeComSetting_Load(object sender, EventArgs e)
         {
             this.SetCfg(Session.Config);
             SdhInit = true;
