@@ -2,28 +2,28 @@ namespace Obsalin;
 
 public class AppSettings
 {
-   private string bo;
-   private string bp;
-   private string bq;
-   private string br;
-   private bool bs;
-   private int bt;
-   private int bu;
-   private int bv;
-   private int bw;
-   private int bx;
-   private int bz;
-   private string ca;
+   private string phoneFormat;
+   private string filterPhoneInitial;
+   private string username;
+   private string password;
+   private bool isSaveOnlyHasPhone;
+   private int intervalListMin;
+   private int intervalListMax;
+   private int intervalNextPageMin;
+   private int intervalNextPageMax;
+   private int intervalDetailMin;
+   private int intervalDetailMax;
+   private string filterUrls;
 
    public string PhoneFormat
    {
       get
       {
-         return bo;
+         return phoneFormat;
       }
       set
       {
-         bo = value;
+         phoneFormat = value;
       }
    }
 
@@ -31,11 +31,11 @@ public class AppSettings
    {
       get
       {
-         return bp;
+         return filterPhoneInitial;
       }
       set
       {
-         bp = value;
+         filterPhoneInitial = value;
       }
    }
 
@@ -43,11 +43,11 @@ public class AppSettings
    {
       get
       {
-         return bq;
+         return username;
       }
       set
       {
-         bq = value;
+         username = value;
       }
    }
 
@@ -55,11 +55,11 @@ public class AppSettings
    {
       get
       {
-         return br;
+         return password;
       }
       set
       {
-         br = value;
+         password = value;
       }
    }
 
@@ -67,11 +67,11 @@ public class AppSettings
    {
       get
       {
-         return bs;
+         return isSaveOnlyHasPhone;
       }
       set
       {
-         bs = value;
+         isSaveOnlyHasPhone = value;
       }
    }
 
@@ -79,11 +79,11 @@ public class AppSettings
    {
       get
       {
-         return bt;
+         return intervalListMin;
       }
       set
       {
-         bt = value;
+         intervalListMin = value;
       }
    }
 
@@ -91,11 +91,11 @@ public class AppSettings
    {
       get
       {
-         return bu;
+         return intervalListMax;
       }
       set
       {
-         bu = value;
+         intervalListMax = value;
       }
    }
 
@@ -103,11 +103,11 @@ public class AppSettings
    {
       get
       {
-         return bv;
+         return intervalNextPageMin;
       }
       set
       {
-         bv = value;
+         intervalNextPageMin = value;
       }
    }
 
@@ -115,11 +115,11 @@ public class AppSettings
    {
       get
       {
-         return bw;
+         return intervalNextPageMax;
       }
       set
       {
-         bw = value;
+         intervalNextPageMax = value;
       }
    }
 
@@ -127,11 +127,11 @@ public class AppSettings
    {
       get
       {
-         return bx;
+         return intervalDetailMin;
       }
       set
       {
-         bx = value;
+         intervalDetailMin = value;
       }
    }
 
@@ -139,11 +139,11 @@ public class AppSettings
    {
       get
       {
-         return bz;
+         return intervalDetailMax;
       }
       set
       {
-         bz = value;
+         intervalDetailMax = value;
       }
    }
 
@@ -151,11 +151,11 @@ public class AppSettings
    {
       get
       {
-         return ca;
+         return filterUrls;
       }
       set
       {
-         ca = value;
+         filterUrls = value;
       }
    }
 
@@ -163,10 +163,8 @@ public class AppSettings
    {
       Username = "";
       Password = "";
-      string text = "";
-      PhoneFormat = global::Module1.SERT(text, 866241269);
-      string text2 = "蘐";
-      FilterPhoneInitial = global::Module1.SERT(text2, 36341285);
+      PhoneFormat = Module1.SERT("", 866241269);
+      FilterPhoneInitial = Module1.SERT("蘐", 36341285);
       IsSaveOnlyHasPhone = false;
       IntervalListMin = 1;
       IntervalListMax = 5;
@@ -174,7 +172,6 @@ public class AppSettings
       IntervalNextPageMax = 5;
       IntervalDetailMin = 1;
       IntervalDetailMax = 5;
-      string text3 = "";
-      FilterUrls = global::Module1.SERT(text3, 401840374);
+      FilterUrls = Module1.SERT("", 401840374);
    }
 }

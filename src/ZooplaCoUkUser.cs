@@ -2,17 +2,17 @@ namespace Obsalin;
 
 public class ZooplaCoUkUser
 {
-   private ZooplaCoUkUserData cb;
+   private ZooplaCoUkUserData _data;
 
    public ZooplaCoUkUserData data
    {
       get
       {
-         return cb;
+         return _data;
       }
       set
       {
-         cb = value;
+         _data = value;
       }
    }
 }

@@ -2,31 +2,31 @@ namespace Obsalin;
 
 public class ZooplaCoUkUserData
 {
-   private string cc;
-   private bool cd;
-   private bool ce;
-   private int cf;
-   private ZooplaCoUkUserImages[] cg;
-   private bool ch;
-   private bool ci;
-   private bool cj;
-   private string ck;
-   private object cl;
-   private string cm;
-   private bool cn;
-   private string co;
-   private ZooplaCoUkShowroomAddress cp;
-   private string cq;
+   private string _about;
+   private bool _anonymous;
+   private bool _has_phone;
+   private int _id;
+   private ZooplaCoUkUserImages[] _images;
+   private bool _is_banned;
+   private bool _is_business;
+   private bool _is_phone_visible;
+   private string _lang;
+   private object _locations;
+   private string _name;
+   private bool _name_provided;
+   private string _phone;
+   private ZooplaCoUkShowroomAddress _showroom_address;
+   private string _verification_status;
 
    public string about
    {
       get
       {
-         return cc;
+         return _about;
       }
       set
       {
-         cc = value;
+         _about = value;
       }
    }
 
@@ -34,11 +34,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return cd;
+         return _anonymous;
       }
       set
       {
-         cd = value;
+         _anonymous = value;
       }
    }
 
@@ -46,11 +46,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return ce;
+         return _has_phone;
       }
       set
       {
-         ce = value;
+         _has_phone = value;
       }
    }
 
@@ -58,11 +58,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return cf;
+         return _id;
       }
       set
       {
-         cf = value;
+         _id = value;
       }
    }
 
@@ -70,11 +70,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return cg;
+         return _images;
       }
       set
       {
-         cg = value;
+         _images = value;
       }
    }
 
@@ -82,11 +82,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return ch;
+         return _is_banned;
       }
       set
       {
-         ch = value;
+         _is_banned = value;
       }
    }
 
@@ -94,11 +94,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return ci;
+         return _is_business;
       }
       set
       {
-         ci = value;
+         _is_business = value;
       }
    }
 
@@ -106,11 +106,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return cj;
+         return _is_phone_visible;
       }
       set
       {
-         cj = value;
+         _is_phone_visible = value;
       }
    }
 
@@ -118,11 +118,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return ck;
+         return _lang;
       }
       set
       {
-         ck = value;
+         _lang = value;
       }
    }
 
@@ -130,11 +130,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return cl;
+         return _locations;
       }
       set
       {
-         cl = value;
+         _locations = value;
       }
    }
 
@@ -142,11 +142,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return cm;
+         return _name;
       }
       set
       {
-         cm = value;
+         _name = value;
       }
    }
 
@@ -154,11 +154,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return cn;
+         return _name_provided;
       }
       set
       {
-         cn = value;
+         _name_provided = value;
       }
    }
 
@@ -166,11 +166,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return co;
+         return _phone;
       }
       set
       {
-         co = value;
+         _phone = value;
       }
    }
 
@@ -178,11 +178,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return cp;
+         return _showroom_address;
       }
       set
       {
-         cp = value;
+         _showroom_address = value;
       }
    }
 
@@ -190,11 +190,11 @@ public class ZooplaCoUkUserData
    {
       get
       {
-         return cq;
+         return _verification_status;
       }
       set
       {
-         cq = value;
+         _verification_status = value;
       }
    }
 }
