@@ -44,7 +44,6 @@ namespace Obsalin
         public bool ScrapeDetails { get; set; }
         public string RemoveRecent { get; set; }
         public List<Lead> Datas { get; set; } = new List<Lead>();
-        public List<Lead> LValueS => Datas;
         public ReportDetails DataDetails { get; }
         public string ResultAll { get; set; }
         public string lastUrl { get; set; }

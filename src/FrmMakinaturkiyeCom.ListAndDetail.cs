@@ -31,7 +31,7 @@ namespace Obsalin
         public void AddLog(string Message, string Category = "Info", bool AddToDebug = true) => Log?.AddData(ToolName, Message, Category, AddToDebug);
         public void TranslateForm()
         {
-            ScrapeTexts CTH = (ScrapeTexts)ScrapeTexts.Current;
+            ScrapeTexts CTH = ScrapeTexts.Current;
             LblCategory.Text = CTH.Category;
             LblLimitResults.Text = CTH.LimitResults;
             LblData.Text = CTH.Data;
@@ -59,10 +59,10 @@ namespace Obsalin
         {
             // Scrolls to the bottom edge of the rectangle from getRect, then clicks the first
             // next-page element that lacks tw-hidden.
-            Rectangle r2 = await swiftAPI.Eval<Rectangle>("getRect('184', 'scr26')");
-            await swiftAPI.Eval("window.scrollTo(0, " + r2.bottom + ")");
+            Rectangle r2 = await Browser.Eval<Rectangle>("getRect('184', 'scr26')");
+            await Browser.Eval("window.scrollTo(0, " + r2.bottom + ")");
 
-            await swiftAPI.Eval("$('.next-page-list:not(.tw-hidden)')[0]", x => x.click());
+            await Browser.Eval("$('.next-page-list:not(.tw-hidden)')[0]", x => x.click());
         }
         public async Task<List<HtmlElement>> GetList()
         {
@@ -128,7 +128,7 @@ namespace Obsalin
                 {
                     AddLog("SAYA PUSING : " + Target.Title, "Fatal");
 
-                    var CurrentWeb = CurrentBrowser(swiftAPI);
+                    var CurrentWeb = CurrentBrowser(Browser);
                     CurrentWeb.EnsureCoreWebView2Async();
                 }
                 else if (CheckIfBlocked())
@@ -152,7 +152,6 @@ namespace Obsalin
                 Delay(5000);
             }
         }
-        private AxBrowser swiftAPI => Browser;
         private Microsoft.Web.WebView2.WinForms.WebView2 CurrentBrowser(AxBrowser api) => api.WebView;
         private string ResultItemStyleString => ".product-item.obsalin-result { outline: 2px solid #00beac; }";
         private string GetBrowserStatusFunctionMakinaTurkiye() => "function () { return { url: location.href, title: document.title, ready: document.readyState }; }";

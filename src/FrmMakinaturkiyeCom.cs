@@ -599,9 +599,9 @@ namespace Obsalin
 
                         try
                         {
-                            lock (Result.LValueS)
+                            lock (Result.Datas)
                             {
-                                var leadList = Result.LValueS.ListToDataTable().Result;
+                                var leadList = Result.Datas.ListToDataTable().Result;
                                 var resultList = leadList.FilterR(columnsToFilter: ActConverter.CommonList, columnsToDistinct: ActConverter.CommonList);
                                 Session.Result = AppFunc.ToObject<DataTable>(PackHelper.UnPack(Session.ResultPacked)).AsEnumerable().Union(resultList.AsEnumerable(), DataRowComparer.Default).ToDataTable();
                                 Session.ResultPacked = PackHelper.Pack(AppFunc.ToJson(Session.Result, Newtonsoft.Json.Formatting.Indented));
