@@ -59,8 +59,8 @@ namespace Obsalin
         {
             // Scrolls to the bottom edge of the rectangle from getRect, then clicks the first
             // next-page element that lacks tw-hidden.
-            Rectangle r2 = await Browser.Eval<Rectangle>("getRect('184', 'scr26')");
-            await Browser.Eval("window.scrollTo(0, " + r2.bottom + ")");
+            Rectangle rect = await Browser.Eval<Rectangle>("getRect('184', 'scr26')");
+            await Browser.Eval("window.scrollTo(0, " + rect.bottom + ")");
 
             await Browser.Eval("$('.next-page-list:not(.tw-hidden)')[0]", x => x.click());
         }
