@@ -110,8 +110,7 @@ namespace Obsalin
         }
         public async Task GetDetail()
         {
-            List<Report> Targets = new List<Report>();
-            Targets = Result.GetNotDetailCollettedYet<Report>();
+            List<Report> Targets = Result.GetNotDetailCollettedYet<Report>();
 
             ShowLoading("Getting Detail Data");
 
